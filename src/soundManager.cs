@@ -35,7 +35,7 @@ public class soundManager : MonoBehaviour {
 	/// Setting currentAudio also retargets SetVolume, GetPoint, IsPlaying and StopMusic to this
 	/// sound.
 	/// </summary>
-	public void PlaySound(int audioNumber, float vol) {
+	public void PlaySound(int audioNumber, float vol = 1f) {
 		currentAudio = audioNumber;
 		source[audioNumber].pitch = 1f;
 		source[audioNumber].PlayOneShot(sounds[audioNumber].audio, vol);
