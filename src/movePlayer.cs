@@ -200,7 +200,8 @@ public class movePlayer : MonoBehaviour
     // Blocks are pushed on contact, so a past self that replays its path pushes too.
     void OnTriggerEnter(Collider other)
     {
-        if (stateManager.CompareState(stateManager.timeForward) && other.CompareTag("Block") && (moving || pastSelf)
+        // The first move's contact may come before its timeForward request lands.
+        if ((stateManager.CompareState(stateManager.wait) || stateManager.CompareState(stateManager.timeForward)) && other.CompareTag("Block") && (moving || pastSelf)
             && Vector3.Dot(other.transform.position - transform.position, direction) > 0.3f)
             other.GetComponent<blockPushing>().ShiftBlock(direction, transform);
     }
