@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using Xunit;
+using static play;
+
+// The rules and branches that the jobs rest on.
+public class rules
+{
+	[Fact]
+	public void rewindStepGrowsFromTheFloorAndStopsAtOneThenZero()
+	{
+		level();
+		Input.SetKey("d", true);
+		host.Frames(2);
+		Input.SetKey("d", false);
+		until(() => stateManager.GetTime() == 10);
+		stateManager.SetState(stateManager.timeReverse);
+		var times = new List<int>();
+		for (int i = 0; i < 5; i++)
+		{
+			host.Frames(1);
+			times.Add(stateManager.GetTime());
+		}
+		Assert.Equal(new[] { 8, 5, 1, 0 }, times.GetRange(0, 4));
+		host.Settle();
+		Assert.Equal(-1, stateManager.GetTime());
+	}
+
+	[Fact]
+	public void pauseBlocksMovesAndRewindOrResetAtTimeZeroOnlyResume()
+	{
+		level();
+		host.Command("click pause");
+		Assert.Contains("state 9 time -1 player (0.00, 0.40, 0.00)", keys("d"));
+		host.Command("click pause");
+		Assert.Contains("state 1 time -1", host.Command("click rewind"));
+		Assert.Contains("state 1 time -1", host.Command("click reset"));
+		Assert.Contains("state 3", keys("d"));
+	}
+
+	[Fact]
+	public void aSkippedAdUnlocksNothingAndShowsNoNotice()
+	{
+		level();
+		Advertisement.MakeReady(ShowResult.Skipped);
+		host.Command("click hintWatch");
+		host.Frames(30);
+		Assert.Equal(0, PlayerPrefs.GetInt("hint11"));
+		Assert.Equal(-300, at("noHint").y);
+		Assert.NotEqual("VIEW HINT", find("hintWatch").GetComponentInChildren<Text>().text);
+		Assert.False(find("hintQube"));
+	}
+
+	[Fact]
+	public void introKeepsTenAndChaptersLockAboveTheHighestLevel()
+	{
+		PlayerPrefs.UseFile(null);
+		PlayerPrefs.SetInt("previousLevel", 10);
+		Assert.Contains("loaded intro, 10name, 10", host.Start());
+
+		level("11", highest: 25);
+		Assert.Equal("9", find("stage9").GetComponentInChildren<Text>().text);
+		host.Command("click chapter2");
+		Assert.Equal("5", find("stage5").GetComponentInChildren<Text>().text);
+		Assert.False(get<Button>("stage6").interactable);
+		host.Command("click chapter3");
+		Assert.Equal(".", find("stage1").GetComponentInChildren<Text>().text);
+		host.Command("click chapter2");
+		Assert.EndsWith("loaded 25name, 25", host.Command("click stage5"));
+	}
+
+	[Fact]
+	public void aBlockAgainstAHigherStepStaysAndThePusherShakes()
+	{
+		level("11", () => find("block").transform.position = new Vector3(1, 0, 1));
+		keys("d d w");
+		var head = find("head").transform;
+		Input.SetKey("a", true);
+		host.Frames(2);
+		Input.SetKey("a", false);
+		host.Frames(3);
+		Assert.NotEqual(Quaternion.Euler(90, 180, 0), head.rotation);
+		host.Settle();
+		near(new Vector3(1, 0, 1), at("block"));
+		near(new Vector3(2, 0.4f, 1), player.transform.position);
+	}
+}
