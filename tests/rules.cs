@@ -86,4 +86,17 @@ public class rules
 		near(new Vector3(1, 0, 1), at("block"));
 		near(new Vector3(2, 0.4f, 1), player.transform.position);
 	}
+
+	[Fact]
+	public void aPlayerOnAMovingFloorRidesIt()
+	{
+		level("11", () =>
+		{
+			find("player").transform.position = new Vector3(3, 0.4f, 3);
+			find("block").transform.position = new Vector3(2, 0, 0);
+		});
+		stateManager.SetState(stateManager.timeForward);
+		host.Frames(60);
+		near(new Vector3(2, 0.4f, 3), player.transform.position);
+	}
 }
