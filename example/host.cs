@@ -50,14 +50,19 @@ public static class host
 		}
 		else
 		{
-			string key = words[0];
-			Input.SetKey(key, true);
-			Frames(2);
-			Input.SetKey(key, false);
-			Frames(1);
+			Press(words[0]);
 			Settle();
 		}
 		return Report();
+	}
+
+	// Holds a key for two frames, then releases it for one.
+	public static void Press(string key)
+	{
+		Input.SetKey(key, true);
+		Frames(2);
+		Input.SetKey(key, false);
+		Frames(1);
 	}
 
 	public static void Frames(int n)

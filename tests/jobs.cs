@@ -65,10 +65,8 @@ public class jobs
 	public void keysWalkJumpDropAndShakeAtAGap()
 	{
 		level();
-		Input.SetKey("a", true);
+		host.Press("a");
 		host.Frames(2);
-		Input.SetKey("a", false);
-		host.Frames(3);
 		Assert.NotEqual(Quaternion.Euler(90, 180, 0), find("head").transform.rotation);
 		Assert.Contains("state 1 time -1", keys("a"));
 		near(start, player.transform.position);
@@ -172,14 +170,12 @@ public class jobs
 		level();
 		keys("d d w");
 		Assert.Equal(1.7f, find("turret").GetComponentInChildren<LineRenderer>().positions[1].z, 2);
-		Input.SetKey("w", true);
-		host.Frames(2);
-		Input.SetKey("w", false);
+		host.Press("w");
 		until(() => !player.GetComponent<Collider>().enabled);
 		host.Frames(5);
 		var pieces = Object.FindObjectsOfType<Rigidbody>().Where(r => r.name == "miniPlayerPresent").ToList();
 		Assert.Equal(8, pieces.Count);
-		Assert.True(pieces.All(p => p.transform.position.y != pieces[0].transform.position.y || p == pieces[0]) || pieces.Any(p => p.velocity.magnitude > 0));
+		Assert.True(pieces.Any(p => p.velocity.magnitude > 0));
 		until(() => stateManager.CompareState(5));
 		host.Settle();
 		Assert.True(stateManager.CompareState(1));

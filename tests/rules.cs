@@ -12,9 +12,7 @@ public class rules
 	public void rewindStepGrowsFromTheFloorAndStopsAtOneThenZero()
 	{
 		level();
-		Input.SetKey("d", true);
-		host.Frames(2);
-		Input.SetKey("d", false);
+		host.Press("d");
 		until(() => stateManager.GetTime() == 10);
 		stateManager.SetState(stateManager.timeReverse);
 		var times = new List<int>();
@@ -77,10 +75,8 @@ public class rules
 		level("11", () => find("block").transform.position = new Vector3(1, 0, 1));
 		keys("d d w");
 		var head = find("head").transform;
-		Input.SetKey("a", true);
+		host.Press("a");
 		host.Frames(2);
-		Input.SetKey("a", false);
-		host.Frames(3);
 		Assert.NotEqual(Quaternion.Euler(90, 180, 0), head.rotation);
 		host.Settle();
 		near(new Vector3(1, 0, 1), at("block"));
