@@ -270,7 +270,6 @@ public static class scenes
 		body.layer = hintLayer;
 		box(body, new Vector3(0.8f, 0.8f, 0.8f), Vector3.zero, false);
 		kinematic(body);
-		kinematic(body);
 		body.GetComponent<hintQubeMovement>().anim = body.GetComponent<Animator>();
 		obj("mesh", body.transform, Vector3.zero, typeof(SkinnedMeshRenderer));
 		obj("particles", body.transform, Vector3.zero, typeof(ParticleSystem));

@@ -175,7 +175,7 @@ public class jobs
 		host.Frames(5);
 		var pieces = Object.FindObjectsOfType<Rigidbody>().Where(r => r.name == "miniPlayerPresent").ToList();
 		Assert.Equal(8, pieces.Count);
-		Assert.True(pieces.Any(p => p.velocity.magnitude > 0));
+		Assert.Contains(pieces, p => p.velocity.magnitude > 0);
 		until(() => stateManager.CompareState(5));
 		host.Settle();
 		Assert.True(stateManager.CompareState(1));
@@ -307,7 +307,7 @@ public class jobs
 		host.Command("click hintWatch");
 		Assert.Equal(1, PlayerPrefs.GetInt("hint11"));
 		Assert.Equal("VIEW HINT", find("hintWatch").GetComponentInChildren<Text>().text);
-		Assert.False(player.GetComponent<Collider>().enabled == false);
+		Assert.True(player.GetComponent<Collider>().enabled);
 		Assert.False(find("player").GetComponentInChildren<SkinnedMeshRenderer>().enabled);
 		until(() => find("hintBlock") && (at("hintBlock") - new Vector3(2, 0, 2)).magnitude < 0.01f);
 		until(() => stateManager.CompareState(5));

@@ -52,6 +52,33 @@ public class rules
 	}
 
 	[Fact]
+	public void aNumberedHintPlaysOnlyItsEntryAndShowsTheHiddenAfterTheRewind()
+	{
+		level();
+		var h = get<hints>("hintManager");
+		var numbered = find("hintManager").AddComponent<hints2>();
+		numbered.hintQube = h.hintQube;
+		numbered.hintBlock = h.hintBlock;
+		numbered.hintTurret = h.hintTurret;
+		var none = new Vector3[0];
+		numbered.hintInfo = new[]
+		{
+			new hints2.HintInfo { hintNumber = 1, steps = new[] { "RW1" }, initialPosition = new[] { Vector3.zero }, blockPositions = new[] { new Vector3(1, 0, 0) }, turretPositions = none, turretRotations = none, hideObjects = new GameObject[0] },
+			new hints2.HintInfo { hintNumber = 2, steps = new[] { "FW1,BW1" }, initialPosition = new[] { new Vector3(1, 0, 1) }, blockPositions = new[] { new Vector3(1, 0, 2) }, turretPositions = none, turretRotations = none, hideObjects = h.hintInfo.hideObjects }
+		};
+		numbered.ShowHint(2);
+		until(() => find("hintQube"));
+		var cube = find("hintQube").transform.Find("body");
+		near(new Vector3(1, 0.4f, 1), cube.position);
+		until(() => (cube.position - new Vector3(1, 0.4f, 2)).magnitude < 0.01f);
+		Assert.False(find("player").GetComponentInChildren<SkinnedMeshRenderer>().enabled);
+		until(() => find("hintBlock") && (at("hintBlock") - new Vector3(1, 0, 3)).magnitude < 0.01f);
+		until(() => stateManager.CompareState(5));
+		until(() => stateManager.CompareState(1));
+		Assert.True(find("player").GetComponentInChildren<SkinnedMeshRenderer>().enabled);
+	}
+
+	[Fact]
 	public void introKeepsTenAndChaptersLockAboveTheHighestLevel()
 	{
 		PlayerPrefs.UseFile(null);
