@@ -155,19 +155,19 @@ public static class scenes
 			string chapter = c.ToString();
 			int n = c;
 			var b = button("chapter" + c, select);
-			b.GetComponent<Button>().onClick.AddListener(() => { select.GetComponent<stageSelect>().SetChapter(chapter); stages.GetComponent<stagesToShow>().ShowStages(n); });
+			listen(b, () => { select.GetComponent<stageSelect>().SetChapter(chapter); stages.GetComponent<stagesToShow>().ShowStages(n); });
 		}
 		for (int s = 1; s <= 9; s++)
 		{
 			string stage = s.ToString();
-			button("stage" + s, stages).GetComponent<Button>().onClick.AddListener(() => select.GetComponent<stageSelect>().LoadStage(stage));
+			listen(button("stage" + s, stages), () => select.GetComponent<stageSelect>().LoadStage(stage));
 		}
 		position("_onePosition", stages, new Vector3(0, 100, 0));
 		position("_twoPosition", stages, new Vector3(0, 200, 0));
 		position("_threePosition", stages, new Vector3(0, 300, 0));
 		var credits = button("credits", select, typeof(sceneHandle));
 		credits.GetComponent<sceneHandle>().levelToUnlock = 40;
-		credits.GetComponent<Button>().onClick.AddListener(() => select.GetComponent<stageSelect>().LoadScene("40"));
+		listen(credits, () => select.GetComponent<stageSelect>().LoadScene("40"));
 
 		obj("time", canvas.transform, Vector3.zero, typeof(RectTransform), typeof(Text), typeof(updateTime));
 		obj("fps", canvas.transform, Vector3.zero, typeof(RectTransform), typeof(Text), typeof(displayFPS));
