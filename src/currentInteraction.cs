@@ -21,8 +21,8 @@ public class currentInteraction : MonoBehaviour
 		previousActiveState = interact.GetActiveState();
 		// The starting material is kept as the off look before any swap.
 		switchOff = mr.material;
-		UpdateState();
 		sounds = GetComponent<soundManager>();
+		UpdateState();
 	}
 
 	void Update()

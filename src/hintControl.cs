@@ -23,10 +23,12 @@ public class hintControl : MonoBehaviour {
 	public void WantHint() {
 		hintManager.showingAd = true;
 		StartCoroutine(DisableShowinAds());
-		// A locked hint shows an ad and waits for its reward. An unlocked hint replays directly.
+		// A locked hint shows an ad and waits for its reward, in place of any earlier wait. An
+		// unlocked hint replays directly.
 		if (hintsTaken == 0) {
 			hintManager.ShowRewardedAd();
-			StartCoroutine(RewardHint());
+			StopCoroutine("RewardHint");
+			StartCoroutine("RewardHint");
 		}
 		else {
 			hintObject.ShowHint();

@@ -36,7 +36,8 @@ public class inputManager : MonoBehaviour {
 				// are in 2D.
 				inputPosition = UICamera.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 0));
 				inputPosition.z = 0;
-				if (touch.phase == TouchPhase.Began) {
+				// A new touch, or the finger left after a pinch or more touches, starts from here.
+				if (touch.phase == TouchPhase.Began || inputState > 2) {
 					inputState = 0;
 					tempInputPosition = inputPosition;
 					startInputPosition = inputPosition;
@@ -163,8 +164,8 @@ public class inputManager : MonoBehaviour {
 				inputUp = false;
 				inputDown = false;
 
-				// Toggles on every frame z is held, not once per press.
-				if (Input.GetKey("z"))
+				// Toggles once per press of z.
+				if (Input.GetKeyDown("z"))
 					cameraMovement.SetGlance(!cameraMovement.GetGlance());
 
 				if (inputState == 1) {

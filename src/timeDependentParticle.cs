@@ -18,7 +18,7 @@ public class timeDependentParticle : MonoBehaviour {
 		if (stateManager.CompareState(stateManager.timeForward)) {
 			// The cap is 4 * FPS frames. At 30 FPS that is 120 entries, keyed by frame.
 			if (stateManager.GetTime() - startTime < 4 * stateManager.GetFPS())
-				positions.Add(stateManager.GetTime(), transform.position);
+				positions[stateManager.GetTime()] = transform.position;
 		}
 		else if (stateManager.CompareState(stateManager.resetting) || stateManager.CompareState(stateManager.timeReverse)) {
 			if (positions.ContainsKey(stateManager.GetTime()))

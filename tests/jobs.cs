@@ -77,6 +77,14 @@ public class jobs
 		keys("w");
 		near(new Vector3(0, 0.4f, 2), player.transform.position);
 		Assert.Equal(Quaternion.identity, player.transform.rotation);
+		bool glance = cameraMovement.GetGlance();
+		Input.SetKey("z", true);
+		Input.SetKey("a", true);
+		host.Frames(2);
+		Input.SetKey("z", false);
+		Input.SetKey("a", false);
+		host.Settle();
+		Assert.NotEqual(glance, cameraMovement.GetGlance());
 	}
 
 	[Fact]
@@ -101,6 +109,11 @@ public class jobs
 			Input.touches = new[] { new Touch { position = new Vector2(900, 540) }, new Touch { position = new Vector2(1020, 540) } };
 			host.Frames(2);
 			Assert.True(cameraMovement.GetGlance());
+			touch(new Vector2(900, 540), TouchPhase.Moved);
+			touch(new Vector2(905, 540), TouchPhase.Moved);
+			Input.touches = new Touch[0];
+			host.Settle();
+			near(new Vector3(1, 0.4f, 0), player.transform.position);
 		}
 		finally
 		{
@@ -142,6 +155,13 @@ public class jobs
 		rb.useGravity = true;
 		until(() => get<blockPushing>("block").isDead());
 		Assert.False(player.GetComponent<Collider>().enabled);
+
+		level();
+		get<blockPushing>("block").Burst();
+		keys("d");
+		host.Command("click rewind");
+		keys("d");
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
@@ -162,6 +182,8 @@ public class jobs
 		Assert.Same(get<switchInteraction>("switch").switchOnButton, find("switch").transform.Find("mesh").GetComponent<MeshRenderer>().material);
 		Assert.True(get<interaction>("exit").GetActiveState());
 		near(new Vector3(2, 0, 3), at("floorMoveable"));
+		find("switch").AddComponent<currentInteraction>();
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]

@@ -39,7 +39,7 @@ public class rules
 	}
 
 	[Fact]
-	public void aSkippedAdUnlocksNothingAndShowsNoNotice()
+	public void aSkippedAdUnlocksNothingAndShowsNoNoticeThenAFinishedOneShowsOneHint()
 	{
 		level();
 		Advertisement.MakeReady(ShowResult.Skipped);
@@ -49,6 +49,11 @@ public class rules
 		Assert.Equal(-300, at("noHint").y);
 		Assert.NotEqual("VIEW HINT", find("hintWatch").GetComponentInChildren<Text>().text);
 		Assert.False(find("hintQube"));
+		Advertisement.MakeReady(ShowResult.Finished);
+		get<Button>("hintWatch").onClick.Invoke();
+		host.Frames(10);
+		Assert.Single(Object.FindObjectsOfType<hintQubeMovement>());
+		until(() => !find("hintQube") && stateManager.CompareState(1));
 	}
 
 	[Fact]
