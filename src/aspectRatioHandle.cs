@@ -15,7 +15,7 @@ public class aspectRatioHandle : MonoBehaviour
 		float difference = 200 * (ideal - current)/0.44444445f;		//Difference scaled to pixels
 
 		RectTransform rectTrans = GetComponent<RectTransform>();
-		rectTrans.localPosition += Mathf.Abs(difference) * Vector3.right;
+		rectTrans.localPosition += Mathf.Max(difference, 0) * Vector3.right;
 
 		// Past 150 units the screen is narrow enough that the text needs a smaller size.
 		if(difference > 150)

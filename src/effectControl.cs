@@ -137,9 +137,10 @@ public class effectControl : MonoBehaviour
 			while(rippleScript.frequency > 0)
 			{
 				rippleScript.frequency = Mathf.Max(rippleScript.frequency - interval, 0);
-				// A fade-in starting sets rippled, which ends this fade-out early.
+				// A fade-in starting sets rippled, which ends this fade-out early and leaves the ripple
+				// to it.
 				if(rippled)
-					break;
+					yield break;
 				yield return null;
 			}
 			

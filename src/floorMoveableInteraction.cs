@@ -40,6 +40,7 @@ public class floorMoveableInteraction : MonoBehaviour
 		{
 			// At time zero any unfinished move is dropped, leaving the floor where it stands.
 			StopAllCoroutines();
+			moving = false;
 		}	
 	}
 

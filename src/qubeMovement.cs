@@ -292,7 +292,6 @@ public class qubeMovement : MonoBehaviour
 			yield return null;
 		}
 
-		// Surprise has no snap, so it keeps the last sampled point rather than the exact cell.
 		if (m == "drop")
 		{
 			transform.position = initPos + dir + Vector3.down*0.5f;
@@ -300,6 +299,10 @@ public class qubeMovement : MonoBehaviour
 		else if (m == "jump")
 		{
 			transform.position = initPos + dir + Vector3.up*0.5f;
+		}
+		else if (m == "surprise")
+		{
+			transform.position = initPos + dir;
 		}
 
 		transform.rotation = Quaternion.identity;

@@ -54,6 +54,8 @@ public class soundManager : MonoBehaviour {
 	}
 
 	public void StartMusic(int audioNumber, float startTime, float timeToPlay) {
+		// A stop scheduled by an earlier start is dropped.
+		CancelInvoke("StopMusic");
 		if (audioNumber == currentAudio) {
 			// Same track: this cancels any fade, including one just begun by
 			// musicManager.StopMusic, and holds volume at 0.25. Playback restarts only if it had

@@ -130,6 +130,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
+		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
 		public static void print(object message) => Console.Error.WriteLine(message);
 	}
 
